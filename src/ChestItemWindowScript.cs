@@ -178,7 +178,7 @@ public class ChestItemWindowScript
 		
 			if(ButtonClose==null)
 			{
-				string ok = AllTextScript.TXT.OK;
+				string ok = AllTextScript.Get(AllTextScript.TXT.OK);
 				ButtonClose = new WindowButtonScript(Vector3.zero,ok);
 			}
 		}

@@ -75,7 +75,7 @@ public class InfoItemWindowScript
 	int NextPhase;
 	float NextY;
 
-	public bool IsThisItemActiveIndex(int index,int i_mode)
+	public bool IsThisItemActiveIndex(int index,int i_mode=0)
 	{
 		// Because && binds tighter than ||, a match on NextItemIndex counts whatever the mode;
 		// i_mode is checked only against ItemIndex.
@@ -221,7 +221,7 @@ public class InfoItemWindowScript
 	/// When the panel is hidden it opens straight away. Otherwise the request is stored and the
 	/// panel closes first; Draw then opens it with the stored item. An index of -1 just closes it.
 	/// </summary>
-	public void SetActiveItemIndex(int index,int side,float y,int i_mode)
+	public void SetActiveItemIndex(int index,int side=0,float y=430,int i_mode=0)
 	{
 		{
 			ItemMode = i_mode;

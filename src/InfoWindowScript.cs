@@ -109,7 +109,7 @@ public class InfoWindowScript
 	/// A panel that is open closes first and then reopens with the stored index in Draw. Passing -1
 	/// only closes it.
 	/// </summary>
-	public void SetActiveCharacterIndex(int n,int side,float y)
+	public void SetActiveCharacterIndex(int n,int side,float y=430)
 	{
 		{
 			NextCharacterIndex = n;

@@ -469,7 +469,7 @@ public class ItemGameScript : MonoBehaviour
                     // onglet containment
                     int itemindex = GridScript.CurrentGrid[xc, zc].OccupiedItem;
                     int char_index = GameScript.BoardUnit[WhoIsOpeningChest_index].GameCharacterInstanceIndex;
-                    if (GameScript.GameCharacters[char_index].SIDE == GameScript.Side.HERO)
+                    if (GameScript.GameCharacters[char_index].SIDE == CharacterDataScript.Side.Friend)
                     {
                         PHASE_player_move.ChestWindow.Reset(char_index);
                     }
@@ -484,7 +484,7 @@ public class ItemGameScript : MonoBehaviour
                             GameScript.EquipeGameCharacter(char_index, ContainerID[i], ContainerNB[i]);
 
 
-                            if (GameScript.GameCharacters[char_index].SIDE == GameScript.Side.HERO)
+                            if (GameScript.GameCharacters[char_index].SIDE == CharacterDataScript.Side.Friend)
                             {
                                 PHASE_player_move.ChestWindow.AddItems(ContainerID[i], ContainerNB[i]);
                             }

@@ -1,5 +1,5 @@
 using UnityEngine;
-using DestMath;
+using Dest.Math;
 
 /// <summary>
 /// Inventory panel that slides in from off-screen, lists the unit's carried items and drives two

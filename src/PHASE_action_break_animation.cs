@@ -227,8 +227,8 @@ public static class PHASE_action_break_animation
                         // As Cpt2 falls toward 0 the flash grows more opaque and shrinks toward
                         // 1x1; after 3 s it grows and fades out again.
                         Vector3 sc = new Vector3(1f + Cpt2, 1f + Cpt2 * 2f, 1f);
-                        Color cc = new Color(1f, 1f, 1f, 1f-Cpt2);
-                        BigFace.Insert2DSprite(new Vector3(640f, 360f, 1f), sc, cc, 2);
+                        Color flashColor = new Color(1f, 1f, 1f, 1f-Cpt2);
+                        BigFace.Insert2DSprite(new Vector3(640f, 360f, 1f), sc, flashColor, 2);
                     }
 
                     BigFace.SetRenderingParametersIndex(2);

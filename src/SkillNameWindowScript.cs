@@ -1,5 +1,5 @@
 using UnityEngine;
-using DestMath;
+using Dest.Math;
 
 /// <summary>
 /// Banner that slides in with the attack's category icon, name, weapon XP gain and the attacker's
@@ -85,7 +85,7 @@ public class SkillNameWindowScript
     // Get color cadre
     if(GameScript.GameCharacters[
         GameScript.BoardUnit[AttackBuilderScript.IndexBoardUnit_from].GameCharacterInstanceIndex].SIDE==
-          GameScript.e_SIDE.PLAYERS)
+          CharacterDataScript.Side.Friend)
       CadreSpr=81;
     else CadreSpr=82;
 

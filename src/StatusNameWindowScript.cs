@@ -1,5 +1,5 @@
 using UnityEngine;
-using DestMath;
+using Dest.Math;
 
 /// <summary>
 /// Unit summary panel; values are cached by GetData and only refresh when it is called again.

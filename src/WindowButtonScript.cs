@@ -1,5 +1,5 @@
 using UnityEngine;
-using DestMath;
+using Dest.Math;
 
 /// <summary>
 /// On-screen button registered in the global button table at construction; Remove clears that slot
