@@ -32,7 +32,7 @@ static class Program
 	{
 		Console.WriteLine("  [screen] mode " + GameController.CurrentMode + (LastPhase != "" ? ", phase " + LastPhase : ""));
 		foreach (DrawnText t in SpriteRenderer.Texts)
-			Console.WriteLine("    \"" + t.Text + "\" at " + (int)t.X + "," + (int)t.Y);
+			Console.WriteLine("    \"" + t.Text + "\" at " + (int)t.X + "," + (int)t.Y + (t.Color.a < 255 ? " alpha " + t.Color.a : ""));
 	}
 
 	static int Main(string[] args)
@@ -67,6 +67,9 @@ static class Program
 				case "key":
 					Host.SetKeys((KeyCode)Enum.Parse(typeof(KeyCode), w[1]));
 					Frame();
+					break;
+				case "seed":
+					UnityEngine.Random.InitState(int.Parse(w[1]));
 					break;
 				case "show":
 					Show();

@@ -84,7 +84,7 @@ public class StatusNameWindowScript
       new Color32(64,32,32,160),68); // ap
 
     GameScript.AfficheDigit(s,Pos+new Vector3(72f,89f,0f),
-      MaxAP,new Vector3(0.5f,0.5f,1f),new Color32(64,32,32,160),1);
+      Ap,new Vector3(0.5f,0.5f,1f),new Color32(64,32,32,160),1);
 
     s.Insert2DSprite32(Pos+new Vector3(100f,76f,0.0f),
       new Color32(64,32,32,160),70); // '<' logo 

@@ -7,6 +7,7 @@ public struct DrawnText
 {
     public string Text;
     public float X, Y;
+    public Color32 Color;
 }
 
 public class SpriteRenderer : MonoBehaviour
@@ -44,8 +45,8 @@ public class SpriteRenderer : MonoBehaviour
     public void Insert2DSprite32(Vector3 pos, Color32 color, int sprite) { }
     public void Insert2DSprite32(Vector3 pos, Vector3 scale, Color32 color, int sprite) { }
     public void Insert2DSprite32Custom(Vector3 pos, float width, float height, int sprite) { }
-    public void Insert2DFont32(int font, Vector3 pos, Vector3 scale, Color32 color, string text, FontStyle style, bool centered) { Record(text, pos); }
-    public void Insert2DFont32(int font, Vector3 pos, Vector3 scale, Color32 color, Color32 color2, string text, FontStyle style, bool centered) { Record(text, pos); }
+    public void Insert2DFont32(int font, Vector3 pos, Vector3 scale, Color32 color, string text, FontStyle style, bool centered) { Record(text, pos, color); }
+    public void Insert2DFont32(int font, Vector3 pos, Vector3 scale, Color32 color, Color32 color2, string text, FontStyle style, bool centered) { Record(text, pos, color); }
     public void Insert2DFace32(Vector3 pos, Vector3 scale, Color32 color, int sheet, int face) { }
     public void Insert2DBox(Vector3 pos, float width, float height, Color color) { }
     public void Insert2DBox32(Vector3 pos, float width, float height, Color32[] colors) { }
@@ -57,8 +58,8 @@ public class SpriteRenderer : MonoBehaviour
     public void InsertSCR(Vector3 pos, float scaleX, float scaleY, int texture) { }
     public void InsertSCRRgb(Vector3 pos, float scaleX, float scaleY, int texture, Color color) { }
 
-    static void Record(string text, Vector3 pos)
+    static void Record(string text, Vector3 pos, Color32 color)
     {
-        if (text != null) Texts.Add(new DrawnText { Text = text, X = pos.x, Y = pos.y });
+        if (text != null) Texts.Add(new DrawnText { Text = text, X = pos.x, Y = pos.y, Color = color });
     }
 }
