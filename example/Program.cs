@@ -19,12 +19,15 @@ static class Program
 		LastPhase = phase;
 	}
 
-	// A touch at x, y on the 1280 x 720 screen (y counted from the top) for one frame, then the
-	// finger lifts for one frame.
+	// A finger on x, y of the 1280 x 720 screen (y counted from the top) for three frames (a tenth
+	// of a second), then lifted for one frame.
 	static void Tap(float x, float y)
 	{
-		Host.SetTouches(new Vector2(x * Screen.width / 1280f, (720 - y) * Screen.height / 720f));
-		Frame();
+		for (int i = 0; i < 3; i++)
+		{
+			Host.SetTouches(new Vector2(x * Screen.width / 1280f, (720 - y) * Screen.height / 720f));
+			Frame();
+		}
 		Frame();
 	}
 
