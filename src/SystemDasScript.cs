@@ -59,11 +59,6 @@ public static class SystemDasScript
 		}
 	}
 
-	public static int TotalAlert
-	{
-		get { return Alerts.Count; }
-	}
-
 	public static void Draw()
 	{
 		SpriteRenderer s = GameController.SpriteOverlay;

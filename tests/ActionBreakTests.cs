@@ -16,15 +16,15 @@ public class ActionBreakTests
 	{
 		Play.ToInspection();
 		Path(2, 1, 2, 2, 2, 3);
-		Assert.Equal(0, SystemDasScript.TotalAlert);
+		Assert.DoesNotContain(SpriteRenderer.Texts, t => t.Text.StartsWith("ACTION BREAK"));
 		Play.TapBack();
 		Play.TapBack();
 		Play.TapBack();
 		Play.TapCell(3, 2);
 		Play.TapCell(3, 3);
 		Play.TapCell(3, 4);
-		Assert.Equal(1, SystemDasScript.TotalAlert);
-		// Soldier AWR 9 against Leandre's STH 5.
+		// One alert, on 3,4: soldier AWR 9 against Leandre's STH 5.
+		Assert.Single(SpriteRenderer.Texts, t => t.Text.StartsWith("ACTION BREAK"));
 		Assert.True(Play.Shows("ACTION BREAK ! 70%"));
 	}
 

@@ -8,7 +8,6 @@ namespace Dest.Math
     public struct PositionTangent
     {
         public Vector3 Position;
-        public Vector3 Tangent;
     }
 
     public class CubicSpline3 : MonoBehaviour
@@ -19,8 +18,6 @@ namespace Dest.Math
         float total;
 
         public static CubicSpline3 Create() => new GameObject("CubicSpline3").AddComponent<CubicSpline3>();
-
-        public int VertexCount => vertices.Count;
 
         public void AddVertexLast(Vector3 v)
         {
@@ -33,10 +30,10 @@ namespace Dest.Math
             samplesPerSegment = Mathf.Max(1, pointsPerSegment);
             int segs = Mathf.Max(0, vertices.Count - 1);
             lengths = new float[segs * samplesPerSegment + 1];
-            Vector3 prev = Eval(0f, out _);
+            Vector3 prev = Eval(0f);
             for (int j = 1; j < lengths.Length; j++)
             {
-                Vector3 p = Eval((float)j / samplesPerSegment, out _);
+                Vector3 p = Eval((float)j / samplesPerSegment);
                 lengths[j] = lengths[j - 1] + Vector3.Distance(prev, p);
                 prev = p;
             }
@@ -59,22 +56,18 @@ namespace Dest.Math
                 float frac = span > 0f ? (s - lengths[lo]) / span : 0f;
                 u = (lo + frac) / samplesPerSegment;
             }
-            pt.Position = Eval(u, out Vector3 d);
-            if (d.sqrMagnitude < 1e-12f && vertices.Count > 1) d = vertices[vertices.Count - 1] - vertices[0];
-            pt.Tangent = d.normalized;
+            pt.Position = Eval(u);
         }
 
-        Vector3 Eval(float u, out Vector3 derivative)
+        Vector3 Eval(float u)
         {
             int n = vertices.Count;
-            derivative = Vector3.zero;
             if (n == 0) return Vector3.zero;
             if (n == 1) return vertices[0];
             int seg = Mathf.Clamp(Mathf.FloorToInt(u), 0, n - 2);
             float t = Mathf.Clamp01(u - seg);
             Vector3 p0 = vertices[Mathf.Max(seg - 1, 0)], p1 = vertices[seg], p2 = vertices[seg + 1], p3 = vertices[Mathf.Min(seg + 2, n - 1)];
             Vector3 a = p1 * 2f, b = p2 - p0, c = p0 * 2f - p1 * 5f + p2 * 4f - p3, e = -p0 + p1 * 3f - p2 * 3f + p3;
-            derivative = (b + c * (2f * t) + e * (3f * t * t)) * 0.5f;
             return (a + b * t + c * (t * t) + e * (t * t * t)) * 0.5f;
         }
     }

@@ -21,7 +21,7 @@ namespace UnityEngine
         public static void SetTouches(params Vector2[] positions)
         {
             var t = new Touch[positions?.Length ?? 0];
-            for (int i = 0; i < t.Length; i++) t[i] = new Touch { position = positions[i], phase = TouchPhase.Began, fingerId = i, tapCount = 1 };
+            for (int i = 0; i < t.Length; i++) t[i] = new Touch { position = positions[i], phase = TouchPhase.Began };
             Input.touches = t;
         }
 
@@ -33,8 +33,6 @@ namespace UnityEngine
 
         public static void RunFrame()
         {
-            Time.time += Time.deltaTime;
-            Time.frameCount++;
             BeforeFrame?.Invoke();
             Behaviour[] snapshot = behaviours.ToArray();
             foreach (Behaviour b in snapshot)
@@ -64,7 +62,7 @@ namespace UnityEngine
             Input.touches = new Touch[0];
             Input.keys.Clear();
             QuitCalled = false; LastURL = null; LastMovie = null;
-            Time.time = 0f; Time.frameCount = 0; Time.deltaTime = 1f / 30f;
+            Time.deltaTime = 1f / 30f;
             Shader.globals.Clear();
             Resources.cache.Clear();
             Screen.width = 1280; Screen.height = 720;

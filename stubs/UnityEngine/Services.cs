@@ -9,8 +9,6 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime { get; set; } = 1f / 30f;
-        public static float time { get; internal set; }
-        public static int frameCount { get; internal set; }
     }
 
     public static class Screen
@@ -19,31 +17,22 @@ namespace UnityEngine
         public static int height { get; set; } = 720;
     }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+    public enum TouchPhase { Began, Ended = 3, Canceled }
 
     public struct Touch
     {
         public Vector2 position { get; set; }
-        public Vector2 deltaPosition { get; set; }
         public TouchPhase phase { get; set; }
-        public int fingerId { get; set; }
-        public int tapCount { get; set; }
     }
 
     public enum KeyCode
     {
-        None = 0, Backspace = 8, Tab = 9, Return = 13, Escape = 27, Space = 32,
-        Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-        A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z,
-        UpArrow = 273, DownArrow = 274, RightArrow = 275, LeftArrow = 276,
-        RightShift = 303, LeftShift = 304, RightControl = 305, LeftControl = 306,
-        Mouse0 = 323, Mouse1 = 324, Mouse2 = 325,
-        JoystickButton0 = 330, JoystickButton1, JoystickButton2, JoystickButton3, JoystickButton4,
-        JoystickButton5, JoystickButton6, JoystickButton7, JoystickButton8, JoystickButton9
+        Escape = 27,
+        A = 97
     }
 
-    public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
-    public enum FullScreenMovieControlMode { Full, Minimal, CancelOnInput, Hidden }
+    public enum FontStyle { Normal, Bold, BoldAndItalic = 3 }
+    public enum FullScreenMovieControlMode { CancelOnInput = 2 }
 
     public static class Input
     {
@@ -52,11 +41,8 @@ namespace UnityEngine
         public static int touchCount => touches.Length;
         public static Touch GetTouch(int index) => touches[index];
         public static bool GetKey(KeyCode key) => keys.Contains(key);
-        public static bool GetKeyDown(KeyCode key) => keys.Contains(key);
-        public static bool GetKeyUp(KeyCode key) => false;
         public static float GetAxis(string axisName) => 0f;
         public static Vector3 acceleration => Vector3.zero;
-        public static Vector3 mousePosition => Vector3.zero;
     }
 
     public static class Resources
@@ -64,7 +50,6 @@ namespace UnityEngine
         internal static readonly Dictionary<string, Object> cache = new Dictionary<string, Object>();
 
         public static Object Load(string path) => Load(path, null);
-        public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
         public static Object Load(string path, Type type)
         {
             if (!cache.TryGetValue(path, out Object asset) || asset == null)
@@ -105,7 +90,6 @@ namespace UnityEngine
     {
         internal static readonly Dictionary<string, float> globals = new Dictionary<string, float>();
         public static void SetGlobalFloat(string name, float value) { globals[name] = value; }
-        public static float GetGlobalFloat(string name) => globals.TryGetValue(name, out float v) ? v : 0f;
     }
 
     public static class Application
@@ -122,12 +106,5 @@ namespace UnityEngine
             Host.Log?.Invoke("movie played: " + path);
             return true;
         }
-    }
-
-    public static class Debug
-    {
-        public static void Log(object message) { Console.WriteLine(message); }
-        public static void LogWarning(object message) { Console.WriteLine(message); }
-        public static void LogError(object message) { Console.Error.WriteLine(message); }
     }
 }
