@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine (UnityEngine): static services (Time, Screen, Input, Resources, Shader, Application, Handheld, Debug); renders nothing.
+// Stand-in for the Unity engine (UnityEngine): static services (Time, Screen, Input, Resources, Shader, Application, Handheld); renders nothing.
 using System;
 using System.Collections.Generic;
 using System.IO;
