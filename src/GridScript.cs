@@ -32,8 +32,9 @@ public static class GridScript
 	// The largest distance on screen, in pixels, between a tap and a cell centre that picks it.
 	const float TapRadius = 90;
 
-	static readonly int[] DirX = { 0, 1, 0, -1 };
-	static readonly int[] DirZ = { 1, 0, -1, 0 };
+	// Cell steps for the facings 0 +z, 1 +x, 2 -z, 3 -x.
+	public static readonly int[] DirX = { 0, 1, 0, -1 };
+	public static readonly int[] DirZ = { 1, 0, -1, 0 };
 
 	public static void Init(int sx, int sz)
 	{

@@ -117,8 +117,8 @@ public static class PHASE_enemy_unit_turn
 			if (c.SIDE == me.SIDE || c.HP <= 0 || c.IsDead) continue;
 			for (int k = 0; k < 4; k++)
 			{
-				int nx = GameScript.BoardUnit[t].XCase + (k == 1 ? 1 : k == 3 ? -1 : 0);
-				int nz = GameScript.BoardUnit[t].ZCase + (k == 0 ? 1 : k == 2 ? -1 : 0);
+				int nx = GameScript.BoardUnit[t].XCase + GridScript.DirX[k];
+				int nz = GameScript.BoardUnit[t].ZCase + GridScript.DirZ[k];
 				if (!GridScript.Inside(nx, nz) || d[nx, nz] < 0) continue;
 				if (bx < 0 || d[nx, nz] < d[bx, bz]) { bx = nx; bz = nz; }
 			}
@@ -142,7 +142,7 @@ public static class PHASE_enemy_unit_turn
 			pz[s] = cz;
 			for (int k = 0; k < 4 && s > 0; k++)
 			{
-				int nx = cx + (k == 1 ? 1 : k == 3 ? -1 : 0), nz = cz + (k == 0 ? 1 : k == 2 ? -1 : 0);
+				int nx = cx + GridScript.DirX[k], nz = cz + GridScript.DirZ[k];
 				if (GridScript.Inside(nx, nz) && d[nx, nz] == s - 1) { cx = nx; cz = nz; break; }
 			}
 		}
