@@ -1,3 +1,4 @@
+using System.Linq;
 using Xunit;
 using C = CharacterDataScript.CharacterID;
 using I = ItemDataScript.ItemID;
@@ -69,6 +70,7 @@ public class CommandMoveTests
 		Play.Frames(15);
 		Assert.Equal(P.PHASE_command_window, Play.Phase);
 		Assert.Equal(48, Play.Text("MOVE").Color.a);
+		Assert.Equal("7", SpriteRenderer.Texts.Last(t => t.X == 120 && t.Y == 129).Text);  // the AP left
 	}
 
 	[Fact]
