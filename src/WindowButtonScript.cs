@@ -32,8 +32,7 @@ public class WindowButtonScript
     Displayed=true;
     MouseOver=false;
     p=pos;
-    // Only the text-label constructor latches the input bit, so a click that opened the window is
-    // not taken as a press here.
+    // The input bit is latched, so a click that opened the window is not taken as a press here.
     TheJoyScript.JoyRebond|=16;
   }
 
@@ -47,6 +46,7 @@ public class WindowButtonScript
     Displayed=true;
     MouseOver=false;
     p=pos;
+    TheJoyScript.JoyRebond|=16;
   }
 
   public void SetLabel(AllTextScript.TXT t)
