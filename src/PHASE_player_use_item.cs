@@ -46,9 +46,10 @@ public static class PHASE_player_use_item
    		
    		CharacterGameScript character = GameScript.BoardUnit[ItemBuilderScript.IndexBoardUnit_from].GameChara3D.GetComponent<CharacterGameScript>();
    		
-   		// It waits until the source unit is idle, the busy timer is finished and no async requests
-   		// remain, so the next phase does not start mid-action.
-   		if (character.Etat == CharacterGameScript.State.Idle && GameScript.GameBusyCpt <= 0.0f && AsyncReqScript.TotalAsyncSlot==0)
+   		bool targetBusy = ItemBuilderScript.Current_ItemAction == ItemBuilderScript.Action.USE && GameScript.BoardUnit[ItemBuilderScript.indexBoardUnit_to].GameChara3D.GetComponent<CharacterGameScript>().Etat == CharacterGameScript.State.UseItem;
+   		// It waits until the source unit is idle, a USE target's animation is over, the busy timer is
+   		// finished and no async requests remain, so the next phase does not start mid-action.
+   		if (character.Etat == CharacterGameScript.State.Idle && !targetBusy && GameScript.GameBusyCpt <= 0.0f && AsyncReqScript.TotalAsyncSlot==0)
    		{
    			if (GameScript.CurrentSideBoardUnitSelected == CharacterDataScript.Side.Friend)
 				{
