@@ -289,7 +289,7 @@ public static class Text3DScript
 				GameController.SpriteOverlay.SetRenderingParametersIndex(5);
 				
 				GameController.SpriteOverlay.Insert2DSprite32(new Vector3(656, 898 - YBand + 170 - YBand, 1), new Color32(0, 0, 0, 80), 108);
-				GameController.SpriteOverlay.Insert2DSprite32(new Vector3(640, 890 - YBand, 1), 108);
+				GameController.SpriteOverlay.Insert2DSprite32(new Vector3(640, 890 - YBand + 170 - YBand, 1), 108);
 			}
 			YBand += YBandSpeed * dt * 2;
 			YBandSpeed += dt * 2 * 4 * 128;
