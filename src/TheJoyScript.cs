@@ -468,9 +468,9 @@ public static class TheJoyScript
 		// control rebond
 		uint Direction = OtherDirection;
 
-		// Edge detection. A bit is reported only if it was not held last frame, and JoyRebond
-		// keeps only the bits still held now. For example, A held across two frames reports on the
-		// first frame only.
+		// A bit is reported unless JoyRebond masks it, and JoyRebond keeps only the bits still held
+		// now. A press that the code marks in JoyRebond reports once; an unmarked held one, every
+		// frame.
 		OtherDirection &= ~JoyRebond;
 		JoyButton |= OtherDirection;
 		JoyRebond &= Direction;
