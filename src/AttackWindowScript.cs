@@ -180,11 +180,11 @@ public class AttackWindowScript
 
 		if(GameController.DataOption.ControlMode==0)
 		{
-			// Hover is only recorded while bit 16 is held and the row is active. MouseOverOnChoice
+			// Hover is only recorded while JOY_A is held and the row is active. MouseOverOnChoice
 			// is cleared in BuildWindow before the rows run, so releasing the button deselects.
 			if(TheJoyScript.MousePosition.x >= p.x && TheJoyScript.MousePosition.x <= p.x + tx && bActive)
 			if(TheJoyScript.MousePosition.y >= p.y && TheJoyScript.MousePosition.y <= p.y + 60.0f)
-			if((TheJoyScript.JoyButton & 16)!=0)
+			if((TheJoyScript.JoyButton & TheJoyScript.JOY_A)!=0)
 			{
 				MouseOverOnChoice = n;
 			}
@@ -328,11 +328,11 @@ public class AttackWindowScript
 					DelayCpt = 0.01f;
 				}
 				else
-				if(CurrentChoice>=0 && (TheJoyScript.JoyButton & 16)!=0 && DelayCpt <= 0)
+				if(CurrentChoice>=0 && (TheJoyScript.JoyButton & TheJoyScript.JOY_A)!=0 && DelayCpt <= 0)
 				{
 					DelayCpt = 0.01f;
-					// Marks bit 16 as consumed so one press does not queue several attacks.
-					TheJoyScript.JoyRebond |= 16;
+					// Marks JOY_A as consumed so one press does not queue several attacks.
+					TheJoyScript.JoyRebond |= TheJoyScript.JOY_A;
 					
 					if(AttackBuilderScript.TotalAttackSelected < 5)
 					{
@@ -359,7 +359,7 @@ public class AttackWindowScript
 				}
 					
 				bool buttonback = false;
-				if((TheJoyScript.JoyButton & 32)!=0)
+				if((TheJoyScript.JoyButton & TheJoyScript.JOY_B)!=0)
 				{
 					buttonback = true;
 				}
@@ -369,7 +369,7 @@ public class AttackWindowScript
 				}
 					
 				bool validation = false;
-				if((TheJoyScript.JoyButton & 256)!=0)
+				if((TheJoyScript.JoyButton & TheJoyScript.JOY_START)!=0)
 				{
 					validation = true;
 				}
@@ -380,8 +380,8 @@ public class AttackWindowScript
 				
 				if(buttonback)
 				{
-					TheJoyScript.JoyRebond |= 32;
-					TheJoyScript.JoyRebond |= 16;
+					TheJoyScript.JoyRebond |= TheJoyScript.JOY_B;
+					TheJoyScript.JoyRebond |= TheJoyScript.JOY_A;
 					GameController.PlayExtra2D(GameController.GCO.Sound_Back,0.5f,1.0f,0);
 					
 					if(AttackBuilderScript.TotalAttackSelected>0)
@@ -406,8 +406,8 @@ public class AttackWindowScript
 				else
 				if(validation)
 				{
-					TheJoyScript.JoyRebond |= 16;
-					TheJoyScript.JoyRebond |= 256;
+					TheJoyScript.JoyRebond |= TheJoyScript.JOY_A;
+					TheJoyScript.JoyRebond |= TheJoyScript.JOY_START;
 
 					// Confirming with nothing queued is rejected. Otherwise the return of 2 hands
 					// the queue over.

@@ -169,9 +169,9 @@ public class ChestItemWindowScript
 		{
 			GameController.PlayExtra2D(GameController.GCO.Sound_Fouit,0.5f,0.7f,0.25f);
 			
-			// Sets bit 16 as if pressed, presumably to be cleared by the input code, so the
+			// Sets JOY_A as if pressed, presumably to be cleared by the input code, so the
 			// opening press is not passed through as a fresh click.
-			TheJoyScript.JoyButton |= 16;
+			TheJoyScript.JoyButton |= TheJoyScript.JOY_A;
 			
 			GameController.SetCameraVignetting(true,3,3);
 			GameController.SetCameraVignettingBlur(20000);

@@ -84,9 +84,9 @@ public class CommandWindowScript
 
 				if (TheJoyScript.MousePosition.x >= cb.x-128+32 && TheJoyScript.MousePosition.x <= cb.x+128-32 && CommandBool[i] == true)
 				if (TheJoyScript.MousePosition.y >= cb.y-24+2 && TheJoyScript.MousePosition.y <= cb.y+24-2)
-				if ((TheJoyScript.JoyButton & 16u) != 0)
+				if ((TheJoyScript.JoyButton & TheJoyScript.JOY_A) != 0)
 				{
-					TheJoyScript.JoyRebond |= 16u;
+					TheJoyScript.JoyRebond |= TheJoyScript.JOY_A;
 					CurrentCommand = i;
 					// Waits 0.25 s after a click before the choice is confirmed, so the highlight
 					// shows first.
@@ -99,7 +99,7 @@ public class CommandWindowScript
 		if (CommandBool[CurrentCommand] == true)
 		{
 			GameController.PlayExtra2D(GameController.GCO.Sound_Change,0.5f,1.0f,0.0f);
-			TheJoyScript.JoyRebond |= 16u;
+			TheJoyScript.JoyRebond |= TheJoyScript.JOY_A;
 		}
 
 		for (int i=0;i<CommandList.Length;++i)
@@ -145,7 +145,7 @@ public class CommandWindowScript
 			Choix = CurrentCommand;
 			SetDestX(-400.0f);
 			GameController.PlayExtra2D(GameController.GCO.Sound_ValidationShort,1.0f,1.0f,0.0f);
-			TheJoyScript.JoyRebond |= 16u;
+			TheJoyScript.JoyRebond |= TheJoyScript.JOY_A;
 		}
 
 		if (Choix >= 0)

@@ -319,7 +319,7 @@ public static class GameScript
 		if ((TheJoyScript.JoyButton & TheJoyScript.JOY_RIGHT) != 0) CameraYawDest += 90;
 		if ((TheJoyScript.JoyButton & TheJoyScript.JOY_UP) != 0) CameraDistanceDest = Mathf.Max(6, CameraDistanceDest - 2);
 		if ((TheJoyScript.JoyButton & TheJoyScript.JOY_DOWN) != 0) CameraDistanceDest = Mathf.Min(17, CameraDistanceDest + 2);
-		TheJoyScript.JoyRebond |= TheJoyScript.JoyButton & 15u;
+		TheJoyScript.JoyRebond |= TheJoyScript.JoyButton & (TheJoyScript.JOY_UP | TheJoyScript.JOY_DOWN | TheJoyScript.JOY_LEFT | TheJoyScript.JOY_RIGHT);
 
 		if (followCursor)
 			CameraGameCenterTargetDest = GridScript.CurrentGrid[GridScript.CursorX, GridScript.CursorZ].Center + new Vector3(0, 0.8f, 0);

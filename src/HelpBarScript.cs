@@ -102,31 +102,31 @@ public static class HelpBarScript
             {
                 case Control.JOY_A:
                     sprite_index = 4;
-                    button = 16;
+                    button = TheJoyScript.JOY_A;
                     taille = 0.9f;
                     decx = 32;
                   break;
                 case Control.JOY_B:
                     sprite_index = 5;
-                    button = 32;
+                    button = TheJoyScript.JOY_B;
                     decx = 32;
                     taille = 0.9f;
                     break;
                 case Control.JOY_X:
                     sprite_index = 7;
-                    button = 64;
+                    button = TheJoyScript.JOY_X;
                     decx = 32; 
                     taille = 0.9f;
                     break;
                 case Control.JOY_Y:
                    sprite_index = 6;
-                    button = 128;
+                    button = TheJoyScript.JOY_Y;
                     decx = 32;
                     taille = 0.9f;
                     break;
                 case Control.TOUCH_FINGER:
                     sprite_index = 18;
-                    button = 4096;
+                    button = TheJoyScript.TOUCH_FINGER;
                     taille = 0.5f;
                     break;
                 case Control.JOY_START:
@@ -144,7 +144,7 @@ public static class HelpBarScript
                 case Control.JOY_DIR_ALL:
                     sprite_index = 23;
                     taille = 0.5f;
-                    button = 8192;
+                    button = TheJoyScript.ALL_DIR;
                     decx = 34;
                     break;
             }
@@ -161,7 +161,7 @@ public static class HelpBarScript
                     // The direction entry registers a fixed four-button pad around (1160, 560)
                     // instead of one button at the hint position; each button is offset by 68 and
                     // sends its own direction code.
-                    if(button==8192)
+                    if(button==TheJoyScript.ALL_DIR)
                     {
                         // Pave
                         int dec = 68;
@@ -170,10 +170,10 @@ public static class HelpBarScript
                         int yc = 560;
 
 
-                        TheJoyScript.AddVButton(xc - dec, yc, decx, 4);
-                        TheJoyScript.AddVButton(xc+ dec, yc, decx, 8);
-                        TheJoyScript.AddVButton(xc, yc-dec, decx, 1);
-                        TheJoyScript.AddVButton(xc, yc +dec, decx, 2);
+                        TheJoyScript.AddVButton(xc - dec, yc, decx, TheJoyScript.JOY_LEFT);
+                        TheJoyScript.AddVButton(xc+ dec, yc, decx, TheJoyScript.JOY_RIGHT);
+                        TheJoyScript.AddVButton(xc, yc-dec, decx, TheJoyScript.JOY_UP);
+                        TheJoyScript.AddVButton(xc, yc +dec, decx, TheJoyScript.JOY_DOWN);
 
                         s.SetRenderingParametersIndex(5);
                         s.Insert2DSprite32(new Vector3(xc-dec , yc, 1.0f), new Vector3(1, 1,1), new Color32(255, 255, 255, 128), 115);

@@ -230,13 +230,13 @@ public class ItemsWindowScript
 
     // Detection de souris dessus
     if(GameController.DataOption.ControlMode==0)  // Souris
-    if((TheJoyScript.JoyButton&16u)!=0)
+    if((TheJoyScript.JoyButton&TheJoyScript.JOY_A)!=0)
     if(TheJoyScript.MousePosition.x>=p.x &&
       TheJoyScript.MousePosition.x<=(p.x+tx) &&
       CanBeSelected)
     if(TheJoyScript.MousePosition.y>=p.y && 
        TheJoyScript.MousePosition.y<=(p.y+60f))
-    { MouseOverOnChoice=n; TheJoyScript.JoyRebond|=16u; }
+    { MouseOverOnChoice=n; TheJoyScript.JoyRebond|=TheJoyScript.JOY_A; }
   }
 
   /// <summary>
@@ -386,7 +386,7 @@ public class ItemsWindowScript
 
         // Validation de close
         bool Result=false;
-        if((TheJoyScript.JoyButton&32)!=0) Result=true; // Start/Escape
+        if((TheJoyScript.JoyButton&TheJoyScript.JOY_B)!=0) Result=true; // Start/Escape
         if(ButtonBack.GetCliked()) Result=true;
 
         // ACtion sur un objet ?
@@ -398,8 +398,8 @@ public class ItemsWindowScript
         // Cancel
         if(Result)
         {
-          TheJoyScript.JoyRebond|=32;
-          TheJoyScript.JoyRebond|=16;
+          TheJoyScript.JoyRebond|=TheJoyScript.JOY_B;
+          TheJoyScript.JoyRebond|=TheJoyScript.JOY_A;
           GameController.PlayExtra2D(GameController.GCO.Sound_Back,
             0.5f,1.0f,0.0f);
           jr=1;
@@ -408,8 +408,8 @@ public class ItemsWindowScript
         // Apply object ?
         else if(ActiveAction>=0)
         {
-          TheJoyScript.JoyRebond|=16;
-          TheJoyScript.JoyRebond|=256;
+          TheJoyScript.JoyRebond|=TheJoyScript.JOY_A;
+          TheJoyScript.JoyRebond|=TheJoyScript.JOY_START;
           ItemBuilderScript.Current_ItemAction=ActionButton[ActiveAction];
           // Count handed to the item builder: 1 by default, 5 or 10 for the gold give actions.
           ItemBuilderScript.Current_ItemCarryNb=1;

@@ -64,9 +64,9 @@ public static class PHASE_attack_select_target
         GameScript.MoveCameraGame(dt, true);
         GridScript.DrawGrid(dt);
 
-        if ((TheJoyScript.JoyButton & 16u) != 0)
+        if ((TheJoyScript.JoyButton & TheJoyScript.JOY_A) != 0)
         {
-            TheJoyScript.JoyRebond |= 16u;
+            TheJoyScript.JoyRebond |= TheJoyScript.JOY_A;
 
             // A press that misses a target asks the grid to ray-cast the touch, which may set
             // indexboardselected through code outside this class.
@@ -93,7 +93,7 @@ public static class PHASE_attack_select_target
                 AutoExitCpt = 0f;
         }
 
-        if (((TheJoyScript.JoyButton & 32u) != 0) || (AutoExitCpt==0f))
+        if (((TheJoyScript.JoyButton & TheJoyScript.JOY_B) != 0) || (AutoExitCpt==0f))
         {
             GameScript.DisableAllSilhouette();
 
@@ -106,7 +106,7 @@ public static class PHASE_attack_select_target
             CharacterGameScript oo = GameScript.BoardUnit[GameScript.CurrentBoardUnitSelected].GameChara3D.GetComponent<CharacterGameScript>();
             oo.GoOriente();
 
-            TheJoyScript.JoyRebond |= 32u;
+            TheJoyScript.JoyRebond |= TheJoyScript.JOY_B;
             PHASE_command_window.Start();
 
             GameController.PlayExtra2D(GameController.GCO.Sound_Back, 0.5f);

@@ -56,9 +56,9 @@ public static class PHASE_command_move
 		GridScript.DrawGrid(dt);
 		SystemDasScript.Draw();
 
-		if ((TheJoyScript.JoyButton & 16u) != 0)
+		if ((TheJoyScript.JoyButton & TheJoyScript.JOY_A) != 0)
 		{
-			TheJoyScript.JoyRebond |= 16u;
+			TheJoyScript.JoyRebond |= TheJoyScript.JOY_A;
 			if (!GridScript.RayCastGridSelection()) return;
 			int x = GridScript.CursorX, z = GridScript.CursorZ;
 			int n = GridScript.TotalWayPoint - 1;
@@ -83,9 +83,9 @@ public static class PHASE_command_move
 			}
 		}
 
-		if ((TheJoyScript.JoyButton & 32u) != 0)
+		if ((TheJoyScript.JoyButton & TheJoyScript.JOY_B) != 0)
 		{
-			TheJoyScript.JoyRebond |= 32u;
+			TheJoyScript.JoyRebond |= TheJoyScript.JOY_B;
 			GameController.PlayExtra2D(GameController.GCO.Sound_Back, 0.5f);
 			if (GridScript.TotalWayPoint > 1)
 			{

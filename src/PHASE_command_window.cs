@@ -53,9 +53,9 @@ public static class PHASE_command_window
 			case 3: GameScript.EndUnitTurn(); return;
 		}
 
-		if ((TheJoyScript.JoyButton & 32u) != 0)
+		if ((TheJoyScript.JoyButton & TheJoyScript.JOY_B) != 0)
 		{
-			TheJoyScript.JoyRebond |= 32u;
+			TheJoyScript.JoyRebond |= TheJoyScript.JOY_B;
 			GameController.PlayExtra2D(GameController.GCO.Sound_Back, 0.5f);
 			GameScript.CommandWindow.SetDestX(-400);
 			PHASE_player_unit_turn.Start();

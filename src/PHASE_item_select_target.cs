@@ -45,9 +45,9 @@ public static class PHASE_item_select_target
 		GridScript.DrawGrid(dt);
 		int b = GameScript.CurrentBoardUnitSelected;
 
-		if ((TheJoyScript.JoyButton & 16u) != 0)
+		if ((TheJoyScript.JoyButton & TheJoyScript.JOY_A) != 0)
 		{
-			TheJoyScript.JoyRebond |= 16u;
+			TheJoyScript.JoyRebond |= TheJoyScript.JOY_A;
 			if (!GridScript.RayCastGridSelection()) return;
 			int x = GridScript.CursorX, z = GridScript.CursorZ;
 			if (GridScript.CurrentGrid[x, z].LineIntensity < 255)
@@ -76,9 +76,9 @@ public static class PHASE_item_select_target
 			}
 		}
 
-		if ((TheJoyScript.JoyButton & 32u) != 0)
+		if ((TheJoyScript.JoyButton & TheJoyScript.JOY_B) != 0)
 		{
-			TheJoyScript.JoyRebond |= 32u;
+			TheJoyScript.JoyRebond |= TheJoyScript.JOY_B;
 			GameController.PlayExtra2D(GameController.GCO.Sound_Back, 0.5f);
 			ItemBuilderScript.ResetItemsIndicators();
 			GameScript.InfoWindow[1].SetActiveCharacterIndex(-1, 1);

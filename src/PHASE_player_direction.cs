@@ -20,9 +20,9 @@
    		// Facing is chosen after moving, so the unit is marked as unable to move again this turn.
    		GameScript.BoardUnit[GameScript.CurrentBoardUnitSelected].CanMove = false;
    		
-   		// Setting bit 16 in JoyRebond makes the press that opened this phase count as handled, so
+   		// Setting JOY_A in JoyRebond makes the press that opened this phase count as handled, so
    		// it does not also pick a direction.
-   		TheJoyScript.JoyRebond |= 16u;
+   		TheJoyScript.JoyRebond |= TheJoyScript.JOY_A;
    		
    	}
    
@@ -32,9 +32,9 @@
    		GridScript.DrawGrid(dt);
    		GridScript.DrawSelectDirection(dt);
    		
-   		if ((TheJoyScript.JoyButton & 16u)!=0)
+   		if ((TheJoyScript.JoyButton & TheJoyScript.JOY_A)!=0)
    		{
-   			TheJoyScript.JoyRebond |= 16u;
+   			TheJoyScript.JoyRebond |= TheJoyScript.JOY_A;
    			int dir=GridScript.RayCastGridSelectDirection();
    			
    			// A negative result means the tap hit no direction marker, so the phase stays open.

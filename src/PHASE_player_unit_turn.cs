@@ -58,9 +58,9 @@ using UnityEngine;
    		
    		// The tap moves the cursor first; the second tap check below then looks at the new cell in
    		// the same frame.
-   		if ((TheJoyScript.JoyButton & 16u)!=0)
+   		if ((TheJoyScript.JoyButton & TheJoyScript.JOY_A)!=0)
    		{
-   			TheJoyScript.JoyRebond |= 16u;
+   			TheJoyScript.JoyRebond |= TheJoyScript.JOY_A;
    	    	GridScript.RayCastGridSelection();
    	    }
    		
@@ -189,9 +189,9 @@ using UnityEngine;
    				GridScript.SetCursor(GridScript.CursorX,GridScript.CursorZ);
    			}
    		}
-   		if ((TheJoyScript.JoyButton & 16u)!=0)
+   		if ((TheJoyScript.JoyButton & TheJoyScript.JOY_A)!=0)
    		{
-   			TheJoyScript.JoyRebond |= 16u;
+   			TheJoyScript.JoyRebond |= TheJoyScript.JOY_A;
    			// The command window opens only when the tap falls on the selected unit's own cell and
    			// the cursor raycast succeeds.
    			if (FoundBoard == GameScript.CurrentBoardUnitSelected)

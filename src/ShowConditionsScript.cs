@@ -31,9 +31,9 @@ public static class ShowConditionsScript
 		s.Insert2DFont32(0, new Vector3(640, 330, 1), new Vector3(0.9f, 0.9f, 1), new Color32(128, 255, 128, 255), Victory, FontStyle.Normal, true);
 		s.Insert2DFont32(0, new Vector3(640, 390, 1), new Vector3(0.9f, 0.9f, 1), new Color32(255, 128, 128, 255), Defeat, FontStyle.Normal, true);
 
-		if (Cpt > 1 && (TheJoyScript.JoyButton & 16u) != 0)
+		if (Cpt > 1 && (TheJoyScript.JoyButton & TheJoyScript.JOY_A) != 0)
 		{
-			TheJoyScript.JoyRebond |= 16u;
+			TheJoyScript.JoyRebond |= TheJoyScript.JOY_A;
 			return true;
 		}
 		return false;

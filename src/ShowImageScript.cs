@@ -128,11 +128,11 @@ public static class ShowImageScript
 
         if (TheMode==1)
         {
-            // Setting bit 16 and TouchRebond swallows the touch, so one held tap does not reopen
+            // Setting JOY_A and TouchRebond swallows the touch, so one held tap does not reopen
             // the link every frame.
             if (TheJoyScript.TouchZone2(450, 827, 590, 680)==true)
             {
-                TheJoyScript.JoyRebond |= 16u;
+                TheJoyScript.JoyRebond |= TheJoyScript.JOY_A;
                 TheJoyScript.TouchRebond = true;
                 if (GameController.CurrentLanguage==0)
                     Application.OpenURL("http://studio.example/?portfolio=thermidor1789");
@@ -143,7 +143,7 @@ public static class ShowImageScript
             }
             if (TheJoyScript.TouchZone2(46, 177, 572, 696) == true)
             {
-                TheJoyScript.JoyRebond |= 16u;
+                TheJoyScript.JoyRebond |= TheJoyScript.JOY_A;
                 TheJoyScript.TouchRebond = true;
                 if (GameController.WantExit==false)
                 {

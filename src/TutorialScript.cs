@@ -159,22 +159,22 @@ public static class TutorialScript {
 		// y0, e.g. the first row (y0=200) accepts y from 170 to 230.
 		if (TheJoyScript.MousePosition.x>=(640-200) && TheJoyScript.MousePosition.x<=(640+200) && TheJoyScript.MousePosition.y>=(y0-30) && TheJoyScript.MousePosition.y<=(y0+30)) {
 			if (i!=choice) {
-				if ((DelayCpt<=0.0f) && ((TheJoyScript.JoyButton & 16u)!=0)) {
+				if ((DelayCpt<=0.0f) && ((TheJoyScript.JoyButton & TheJoyScript.JOY_A)!=0)) {
 					choice=i;
 		                        GameController.PlayExtra2D(GameController.GCO.Sound_Change,0.5f,1.0f,0.0f);
 					DelayCpt=0.1f;
-					// Setting bit 16 in JoyRebond marks the click as consumed, so holding the
+					// Setting JOY_A in JoyRebond marks the click as consumed, so holding the
 					// button does not keep changing the choice or launch a lesson on the next
 					// frame.
-					TheJoyScript.JoyRebond|=16u ;
+					TheJoyScript.JoyRebond|=TheJoyScript.JOY_A ;
 					}
 			}
 		// Selection and launch share one click: a click on an unselected row only moves the
 		// highlight and sets DelayCpt to 0.1 s, so this check fails on that frame and a second
 		// click is needed to open the lesson. A click on the row already highlighted launches it
 		// at once.
-		if (((TheJoyScript.JoyButton & 16u)!=0) && (DelayCpt<=0.0f)) {
-			TheJoyScript.JoyRebond|=16u ;
+		if (((TheJoyScript.JoyButton & TheJoyScript.JOY_A)!=0) && (DelayCpt<=0.0f)) {
+			TheJoyScript.JoyRebond|=TheJoyScript.JOY_A ;
 			// Resetting the counters before the switch means each lesson refills ListDelay and
 			// ListText from index 0. TextSound=-1 differs from CurrentList=0, so the first caption
 			// reloads its picture and plays the sound.
@@ -394,7 +394,7 @@ public static class TutorialScript {
 	TutoColor.a=Mathf.Lerp(TutoColor.a,1.0f,dt*4);
 
 		// PASSAGE A L'IMAGE SUIVANTE SUR CLIC
-		if ((TheJoyScript.JoyButton & 16u)!=0) { CurrentList++; TheJoyScript.JoyRebond|=16u ;} ;
+		if ((TheJoyScript.JoyButton & TheJoyScript.JOY_A)!=0) { CurrentList++; TheJoyScript.JoyRebond|=TheJoyScript.JOY_A ;} ;
             } else {
                 // --- TERMINE, ON SORT ---
 		Etat=3;

@@ -33,7 +33,7 @@ public class WindowButtonScript
     MouseOver=false;
     p=pos;
     // The input bit is latched, so a click that opened the window is not taken as a press here.
-    TheJoyScript.JoyRebond|=16;
+    TheJoyScript.JoyRebond|=TheJoyScript.JOY_A;
   }
 
   public WindowButtonScript(Vector3 pos,AllTextScript.TXT t)
@@ -46,7 +46,7 @@ public class WindowButtonScript
     Displayed=true;
     MouseOver=false;
     p=pos;
-    TheJoyScript.JoyRebond|=16;
+    TheJoyScript.JoyRebond|=TheJoyScript.JOY_A;
   }
 
   public void SetLabel(AllTextScript.TXT t)
@@ -83,7 +83,7 @@ public class WindowButtonScript
   /// </summary>
   public bool GetCliked()
   {
-    if(Clicked) { Clicked=false; TheJoyScript.JoyRebond|=16; return true; }
+    if(Clicked) { Clicked=false; TheJoyScript.JoyRebond|=TheJoyScript.JOY_A; return true; }
     return false;
   }
 
@@ -99,12 +99,12 @@ public class WindowButtonScript
 
     if(MouseOver)
     if(!Clicked && Enabled && Displayed)
-    if((TheJoyScript.JoyButton&16)!=0)
+    if((TheJoyScript.JoyButton&TheJoyScript.JOY_A)!=0)
     if(TheJoyScript.MousePosition.x>=p.x &&
       TheJoyScript.MousePosition.x<=(p.x+130f))
     if(TheJoyScript.MousePosition.y>=p.y && 
        TheJoyScript.MousePosition.y<=(p.y+50f))
-    { Clicked=true; TheJoyScript.JoyRebond|=16; }
+    { Clicked=true; TheJoyScript.JoyRebond|=TheJoyScript.JOY_A; }
 
     if(Displayed)
     {
