@@ -61,12 +61,12 @@ public class AttackWindowScript
 			string back = "BACK";
 			string attack = "ATTACK";
 			
-			if(GameController.CurrentLanguage==1)
+			if(GameController.CurrentLanguage==AllTextScript.LANGUAGE.JAPANESE)
 			{
 				attack = "アタック";
 				back = "戻る";
 			}
-			if(GameController.CurrentLanguage==2)
+			if(GameController.CurrentLanguage==AllTextScript.LANGUAGE.FRENCH)
 			{
 				back = "RETOUR";
 				attack = "ATTAQUER";	

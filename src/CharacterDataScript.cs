@@ -64,7 +64,7 @@ public static class CharacterDataScript
 	static int Lang()
 	{
 		int l = GameController.CurrentLanguage;
-		return (l < 0 || l > 2) ? 0 : l;
+		return (l < 0 || l > 2) ? AllTextScript.LANGUAGE.ENGLISH : l;
 	}
 
 	public static string GetName(CharacterID id)

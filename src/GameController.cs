@@ -31,7 +31,7 @@ public class GameController : MonoBehaviour
 
 	public static GameController GCO;
 	public static Mode CurrentMode;
-	public static int CurrentLanguage = 0;
+	public static int CurrentLanguage = AllTextScript.LANGUAGE.ENGLISH;
 	public static Options DataOption = new Options();
 
 	public static SpriteRenderer SpriteOverlay;

@@ -109,7 +109,7 @@ public class InfoItemWindowScript
 			// so 7 G resells for 3 G.
 			int v = ItemDataScript.GetValue(CurrentItemID) * GameScript.BoardItem[ItemIndex].Nb;
 
-			if (GameController.CurrentLanguage == 0)
+			if (GameController.CurrentLanguage == AllTextScript.LANGUAGE.ENGLISH)
 			{
 				// A gold bag shows only its value, with no resale price.
 				if (CurrentItemID != ItemDataScript.ItemID.I_GoldBag)
@@ -124,7 +124,7 @@ public class InfoItemWindowScript
 				Stype = "Type: "+ItemDataScript.GetTypeS(CurrentItemID);
 			}
 
-			if (GameController.CurrentLanguage == 1)
+			if (GameController.CurrentLanguage == AllTextScript.LANGUAGE.JAPANESE)
 			{
 				if (CurrentItemID != ItemDataScript.ItemID.I_GoldBag)
 				{
@@ -137,7 +137,7 @@ public class InfoItemWindowScript
 				Stype = "タイプ: "+ItemDataScript.GetTypeS(CurrentItemID);
 			}
 
-			if (GameController.CurrentLanguage == 2)
+			if (GameController.CurrentLanguage == AllTextScript.LANGUAGE.FRENCH)
 			{
 				if (CurrentItemID != ItemDataScript.ItemID.I_GoldBag)
 				{
@@ -166,7 +166,7 @@ public class InfoItemWindowScript
 
 			int v = ItemDataScript.GetValue(CurrentItemID) * nb;
 
-			if (GameController.CurrentLanguage == 0)
+			if (GameController.CurrentLanguage == AllTextScript.LANGUAGE.ENGLISH)
 			{
 				if (CurrentItemID != ItemDataScript.ItemID.I_GoldBag) Svalue = "Value: "+v.ToString()+" G (Resale: "+(v/2).ToString()+" G)";
 				else Svalue = "Value: "+v.ToString()+" G";
@@ -175,7 +175,7 @@ public class InfoItemWindowScript
 				Stype = "Type: "+ItemDataScript.GetTypeS(CurrentItemID);
 			}
 
-			if (GameController.CurrentLanguage == 1)
+			if (GameController.CurrentLanguage == AllTextScript.LANGUAGE.JAPANESE)
 			{
 				if (CurrentItemID != ItemDataScript.ItemID.I_GoldBag) Svalue = "価値: "+v.ToString()+" G (再販売: "+(v/2).ToString()+" G)";
 				else Svalue = "価値: "+v.ToString()+" G";
@@ -184,7 +184,7 @@ public class InfoItemWindowScript
 				Stype = "タイプ: "+ItemDataScript.GetTypeS(CurrentItemID);
 			}
 
-			if (GameController.CurrentLanguage == 2)
+			if (GameController.CurrentLanguage == AllTextScript.LANGUAGE.FRENCH)
 			{
 				if (CurrentItemID != ItemDataScript.ItemID.I_GoldBag) Svalue = "Valeur: "+v.ToString()+" G (Revente: "+(v/2).ToString()+" G)";
 				else Svalue = "Valeur: "+v.ToString()+" G";

@@ -65,7 +65,7 @@ public static class ItemDataScript
 	static int Lang()
 	{
 		int l = GameController.CurrentLanguage;
-		return (l < 0 || l > 2) ? 0 : l;
+		return (l < 0 || l > 2) ? AllTextScript.LANGUAGE.ENGLISH : l;
 	}
 
 	public static Type GetType(ItemID id) { return Items[(int)id].type; }

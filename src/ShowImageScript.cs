@@ -22,11 +22,11 @@ public static class ShowImageScript
         {
             // A language value other than 0, 1 or 2 leaves TitleScr null (or holding a stale
             // texture), so the sprite gets no valid image.
-            if (GameController.CurrentLanguage==0)
+            if (GameController.CurrentLanguage==AllTextScript.LANGUAGE.ENGLISH)
                 TitleScr=(Texture2D)Resources.Load("endinge", typeof(Texture2D));
-            if (GameController.CurrentLanguage==1)
+            if (GameController.CurrentLanguage==AllTextScript.LANGUAGE.JAPANESE)
                 TitleScr=(Texture2D)Resources.Load("endingj", typeof(Texture2D));
-			if (GameController.CurrentLanguage==2)
+			if (GameController.CurrentLanguage==AllTextScript.LANGUAGE.FRENCH)
 				TitleScr=(Texture2D)Resources.Load("endingf", typeof(Texture2D));
         }
 
@@ -102,17 +102,17 @@ public static class ShowImageScript
                 // one tested (1016) wins.
                 if (TheJoyScript.TouchZonePOINT(278, 524, 85)>=0)
                 {
-                    GameController.CurrentLanguage = 0;
+                    GameController.CurrentLanguage = AllTextScript.LANGUAGE.ENGLISH;
                     fin = true;
                 }
                 if (TheJoyScript.TouchZonePOINT(636, 524, 85) >= 0)
                 {
-                    GameController.CurrentLanguage = 2;
+                    GameController.CurrentLanguage = AllTextScript.LANGUAGE.FRENCH;
                     fin = true;
                 }
                 if (TheJoyScript.TouchZonePOINT(1016, 524, 85) >= 0)
                 {
-                    GameController.CurrentLanguage = 1;
+                    GameController.CurrentLanguage = AllTextScript.LANGUAGE.JAPANESE;
                     fin = true;
                 }
                 if (fin == true)
@@ -134,11 +134,11 @@ public static class ShowImageScript
             {
                 TheJoyScript.JoyRebond |= TheJoyScript.JOY_A;
                 TheJoyScript.TouchRebond = true;
-                if (GameController.CurrentLanguage==0)
+                if (GameController.CurrentLanguage==AllTextScript.LANGUAGE.ENGLISH)
                     Application.OpenURL("http://studio.example/?portfolio=thermidor1789");
-                if (GameController.CurrentLanguage==1)
+                if (GameController.CurrentLanguage==AllTextScript.LANGUAGE.JAPANESE)
                     Application.OpenURL("http://studio.example/?portfolio=thermidor1789&lang=ja");
-				if (GameController.CurrentLanguage==2)
+				if (GameController.CurrentLanguage==AllTextScript.LANGUAGE.FRENCH)
 					Application.OpenURL("http://studio.example/?portfolio=thermidor1789-fr&lang=fr");
             }
             if (TheJoyScript.TouchZone2(46, 177, 572, 696) == true)

@@ -74,7 +74,7 @@ public static class TutorialScript {
 	
 	// Only languages 0, 1 and 2 fill the menu. Any other value leaves whatever strings were there
 	// before, or nulls on first use.
-	if (GameController.CurrentLanguage==0) {
+	if (GameController.CurrentLanguage==AllTextScript.LANGUAGE.ENGLISH) {
 		menu[0]="How to navigate" ;
 		menu[1]="How to attack" ;
 		menu[2]="How to do a super skill" ;
@@ -83,7 +83,7 @@ public static class TutorialScript {
 		menu[5]="Back to Title" ;
 	};
 
-	if (GameController.CurrentLanguage==1) {
+	if (GameController.CurrentLanguage==AllTextScript.LANGUAGE.JAPANESE) {
 		menu[0]="移動方法" ;
 		menu[1]="攻撃方法" ;
 		menu[2]="スーパースキルの使い方" ;
@@ -92,7 +92,7 @@ public static class TutorialScript {
 		menu[5]="タイトルに戻る" ;
 	}
 
-	if (GameController.CurrentLanguage==2) {
+	if (GameController.CurrentLanguage==AllTextScript.LANGUAGE.FRENCH) {
 		menu[0]="Comment se deplacer" ;
 		menu[1]="Comment attaquer" ;
 		menu[2]="Comment faire un super-skill" ;
@@ -188,7 +188,7 @@ public static class TutorialScript {
 				TutoNumber=1;
 				// If CurrentLanguage is none of 0, 1 or 2, TotalList stays 0 and Etat 2 leaves at
 				// once through the else branch.
-				if (GameController.CurrentLanguage==0) {
+				if (GameController.CurrentLanguage==AllTextScript.LANGUAGE.ENGLISH) {
 					// ListDelay values are stored but Etat 2 never reads them; captions advance
 					// only on click. Each lesson must add at most 10 entries, the size of
 					// ListDelay and ListText.
@@ -201,7 +201,7 @@ public static class TutorialScript {
 					ListDelay[TotalList]=28.0f;ListText[TotalList++] ="Select END when you want to end your turn" ;
 				};
 
-				if (GameController.CurrentLanguage==1) {
+				if (GameController.CurrentLanguage==AllTextScript.LANGUAGE.JAPANESE) {
 					ListDelay[TotalList]=7.0f ;ListText[TotalList++] ="カーソルの周りにカメラを移動するために4つの矢印キーを使用してください" ;
 					ListDelay[TotalList]=11.0f;ListText[TotalList++] ="カーソルを移動したりユニットを選択するためにはマス目をクリックしてください" ;
 					ListDelay[TotalList]=16.0f;ListText[TotalList++] ="メインメニューを有効にするにはあなたのキャラクターがいるマス目をクリックしてください" ;
@@ -211,7 +211,7 @@ public static class TutorialScript {
 					ListDelay[TotalList]=28.0f;ListText[TotalList++] ="ターンを終了するには終了を選択してください "  ;
 				}
 
-				if (GameController.CurrentLanguage==2) {
+				if (GameController.CurrentLanguage==AllTextScript.LANGUAGE.FRENCH) {
 					ListDelay[TotalList]=7.0f ;ListText[TotalList++] ="Utilisez les 4 fleches pour déplacer la camera autour du curseur" ;
 					ListDelay[TotalList]=11.0f;ListText[TotalList++] ="Cliquez sur les cases pour déplacer votre curseur ou sélectionner des unités" ;
 					ListDelay[TotalList]=16.0f;ListText[TotalList++] ="Cliquez sur la case ou se trouve votre personnage pour activer le menu principal" ;
@@ -224,7 +224,7 @@ public static class TutorialScript {
 				case 1:
 				Etat=1 ;
 				TutoNumber=2;
-				if (GameController.CurrentLanguage==0) {
+				if (GameController.CurrentLanguage==AllTextScript.LANGUAGE.ENGLISH) {
 					ListDelay[TotalList]=4.0f ;ListText[TotalList++] ="Select ATTACK from the main menu" ;
 					ListDelay[TotalList]=6.2f;ListText[TotalList++] ="Click once on the grid to select the unit you want to attack" ;
 					ListDelay[TotalList]=10.6f;ListText[TotalList++] ="Click once more on the grid to validate the unit" ;
@@ -233,7 +233,7 @@ public static class TutorialScript {
 					ListDelay[TotalList]=18.8f;ListText[TotalList++] ="The character is attacking the selected unit" ;
 				};
 
-				if (GameController.CurrentLanguage==1) {
+				if (GameController.CurrentLanguage==AllTextScript.LANGUAGE.JAPANESE) {
 					ListDelay[TotalList]=4.0f ;ListText[TotalList++] ="メニューからアタックを選択してください" ;
 					ListDelay[TotalList]=6.2f;ListText[TotalList++] ="あなたが攻撃したいユニットを選択するために一度ボックスをクリックしてください" ;
 					ListDelay[TotalList]=10.6f;ListText[TotalList++] ="あなたの選択を決定するためにもう一度クリックしてください" ;
@@ -242,7 +242,7 @@ public static class TutorialScript {
 					ListDelay[TotalList]=18.8f;ListText[TotalList++] ="あなたのキャラクターは選択したユニットにの攻撃を開始します" ;
 				}
 
-				if (GameController.CurrentLanguage==2) {
+				if (GameController.CurrentLanguage==AllTextScript.LANGUAGE.FRENCH) {
 					ListDelay[TotalList]=4.0f ;ListText[TotalList++] ="Choisissez ATTAQUER dans le menu principal" ;
 					ListDelay[TotalList]=6.2f;ListText[TotalList++] ="Cliquez une fois sur la case pour selectionner l'unité que vous souhaitez attaquer" ;
 					ListDelay[TotalList]=10.6f;ListText[TotalList++] ="Cliquez une fois de plus pour valider votre choix" ;
@@ -254,19 +254,19 @@ public static class TutorialScript {
 				case 2:
 				Etat=1 ;
 				TutoNumber=3;
-				if (GameController.CurrentLanguage==0) {
+				if (GameController.CurrentLanguage==AllTextScript.LANGUAGE.ENGLISH) {
 					ListDelay[TotalList]=2.2f ;ListText[TotalList++] ="From the ATTACK MENU, select PUNCH + PUNCH + KICK + KICK" ;
 					ListDelay[TotalList]=9.0f;ListText[TotalList++] ="Click the ATTACK button to validate" ;
 					ListDelay[TotalList]=10.5f;ListText[TotalList++] ="The character is attacking the selected unit" ;
 				};
 
-				if (GameController.CurrentLanguage==1) {
+				if (GameController.CurrentLanguage==AllTextScript.LANGUAGE.JAPANESE) {
 					ListDelay[TotalList]=2.2f ;ListText[TotalList++] ="アタックのメニューからパンチ +パンチ +キック +キックを選択してください" ;
 					ListDelay[TotalList]=9.0f;ListText[TotalList++] ="確定するためにアタックのボタンをクリックしてください" ;
 					ListDelay[TotalList]=10.5f;ListText[TotalList++] ="あなたのキャラクターは選択したユニッ攻撃を開始します" ;
 				}
 
-				if (GameController.CurrentLanguage==2) {
+				if (GameController.CurrentLanguage==AllTextScript.LANGUAGE.FRENCH) {
 					ListDelay[TotalList]=2.2f ;ListText[TotalList++] ="Dans le menu ATTAQUE, choisissez PUNCH + PUNCH + KICK + KICK" ;
 					ListDelay[TotalList]=9.0f;ListText[TotalList++] ="Clicquez sur le bouton ATTAQUE pour valider" ;
 					ListDelay[TotalList]=10.5f;ListText[TotalList++] ="Votre personnage lance son attaque sur l'unité choisie" ;
@@ -275,19 +275,19 @@ public static class TutorialScript {
 				case 3:
 				Etat=1 ;
 				TutoNumber=4;
-				if (GameController.CurrentLanguage==0) {
+				if (GameController.CurrentLanguage==AllTextScript.LANGUAGE.ENGLISH) {
 					ListDelay[TotalList]=1.7f ;ListText[TotalList++] ="From the ITEMS MENU, select your item" ;
 					ListDelay[TotalList]=3.8f ;ListText[TotalList++] ="Click on the USE button to validate your choice" ;
 					ListDelay[TotalList]=10.5f;ListText[TotalList++] ="Click on the grid to select the unit you want to use your ITEM on" ;
 				};
 
-				if (GameController.CurrentLanguage==1) {
+				if (GameController.CurrentLanguage==AllTextScript.LANGUAGE.JAPANESE) {
 					ListDelay[TotalList]=1.7f ;ListText[TotalList++] ="インベントリーメニューからあなたのアイテムを選択してください" ;
 					ListDelay[TotalList]=3.8f ;ListText[TotalList++] ="選択した内容を確定するために使用のボタンをクリックしてください" ;
 					ListDelay[TotalList]=10.5f;ListText[TotalList++] ="このアイテムを使用するユニットを選択するために、マス目をクリックしてください" ;
 				}
 
-				if (GameController.CurrentLanguage==2) {
+				if (GameController.CurrentLanguage==AllTextScript.LANGUAGE.FRENCH) {
 					ListDelay[TotalList]=1.7f ;ListText[TotalList++] ="Depuis le menu OBJETS, choisissez votre objet" ;
 					ListDelay[TotalList]=3.8f ;ListText[TotalList++] ="Cliquez sur le bouton UTILISER pour valider votre choix" ;
 					ListDelay[TotalList]=10.5f;ListText[TotalList++] ="Cliquez sur la case pour selectionner l'unité qui utilisera cet objet" ;
@@ -296,21 +296,21 @@ public static class TutorialScript {
 				case 4:
 				Etat=1 ;
 				TutoNumber=5;
-				if (GameController.CurrentLanguage==0) {
+				if (GameController.CurrentLanguage==AllTextScript.LANGUAGE.ENGLISH) {
 					ListDelay[TotalList]=1.0f ;ListText[TotalList++] ="Based on the path you have decided, units can be aware of your movement" ;
 					ListDelay[TotalList]=5.0f;ListText[TotalList++] ="In that event, an ACTION BREAK alert will be displayed along your path" ;
 					ListDelay[TotalList]=10.5f ;ListText[TotalList++] ="Throwing the dices will decide the probability to be intercepted" ;
 					ListDelay[TotalList]=16.8f;ListText[TotalList++] ="The unit is doing an ACTION BREAK on the main character" ;
 				};
 
-				if (GameController.CurrentLanguage==1) {
+				if (GameController.CurrentLanguage==AllTextScript.LANGUAGE.JAPANESE) {
 					ListDelay[TotalList]=1.0f ;ListText[TotalList++] ="選択した進路によってユニットがあなたの存在が見えて、あなたを停止させることもできます" ;
 					ListDelay[TotalList]=5.0f;ListText[TotalList++] ="この場合、アクションブレークの警告が表示されます" ;
 					ListDelay[TotalList]=10.5f ;ListText[TotalList++] ="サイコロを投げた結果" ;
 					ListDelay[TotalList]=16.8f;ListText[TotalList++] ="このユニットはメインキャラクターにアクションブレークします" ;
 				}
 
-				if (GameController.CurrentLanguage==2) {
+				if (GameController.CurrentLanguage==AllTextScript.LANGUAGE.FRENCH) {
 					ListDelay[TotalList]=1.0f ;ListText[TotalList++] ="Suivant le chemin choisi, les unités peuvent vous voir arriver et vous arreter" ;
 					ListDelay[TotalList]=5.0f;ListText[TotalList++] ="Dans ce cas, une alerte ACTION BREAK sera visible avec la probabilité d'etre intercepté" ;
 					ListDelay[TotalList]=10.5f ;ListText[TotalList++] ="Un lancement de dés determinera alors le résultat" ;
