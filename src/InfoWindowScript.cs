@@ -54,7 +54,7 @@ public class InfoWindowScript
 		CharacterDataScript.CharacterID CurrentCharacterID = GameScript.GameCharacters[CharacterIndex].ID;
 
 		// The portrait frame depends on which side the character belongs to.
-		if (GameScript.GameCharacters[CharacterIndex].SIDE == 0)
+		if (GameScript.GameCharacters[CharacterIndex].SIDE == CharacterDataScript.Side.Friend)
 		{
 			CadreSpr = 81;
 		}

@@ -303,8 +303,6 @@ public class ItemGameScript : MonoBehaviour
 
                 break;
             case State.Arriving:
-                Vector3 posCur = GridScript.CurrentGrid[xc, zc].Center;
-
                 Vector3 posNew = transform.localPosition;
                 posNew.y += Gravity * deltaTime;
                 Gravity -= 10 * deltaTime;
@@ -414,8 +412,6 @@ public class ItemGameScript : MonoBehaviour
                 GameScript.GameBusyCpt = 0.1f;
 
                 showShadow = false;
-                Vector3 pos = GridScript.CurrentGrid[xc, zc].Center;
-
                 Vector3 posNewP = transform.localPosition;
                 posNewP.y += Gravity * deltaTime;
                 Gravity -= 12 * deltaTime;

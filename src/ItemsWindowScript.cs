@@ -159,7 +159,6 @@ public class ItemsWindowScript
     ItemDataScript.ItemID ii=GameScript.GameCharacters[gci].CarryItemsID[n];
     int nb=GameScript.GameCharacters[gci].CarryItemsNB[n];
     int apneed=ItemDataScript.GetApNeeded(ii);
-    int ItemRange=ItemDataScript.GetRange(ii);
 
     bool DeadOrAlive=true;
     if(GameScript.GameCharacters[gci].HP<=0)

@@ -26,10 +26,9 @@ public static class PHASE_attack_window
         GameScript.MpApPos = new Vector3(96f, 1000f, 1f);
 
         int indexcharacter = GameScript.BoardUnit[GameScript.CurrentBoardUnitSelected].GameCharacterInstanceIndex;
-        int ap = GameScript.GameCharacters[indexcharacter].AP;            
         // The AP is copied into WayPointLeftAP so the window can spend it; it is written back only
         // on result 100.
-        GridScript.WayPointLeftAP = ap;
+        GridScript.WayPointLeftAP = GameScript.GameCharacters[indexcharacter].AP;
 
         AttackBuilderScript.BuildListAttack();
         // -1 means no attack was chosen; once the window has closed, this sends play back to

@@ -36,11 +36,6 @@ using UnityEngine;
    		GridScript.SetCursor(GameScript.BoardUnit[GameScript.CurrentBoardUnitSelected].XCase, GameScript.BoardUnit[GameScript.CurrentBoardUnitSelected].ZCase);
    	    GridScript.ShowCursor(true);
    	    
-   	    int select_X = GameScript.BoardUnit[GameScript.CurrentBoardUnitSelected].XCase;
-		int select_Z = GameScript.BoardUnit[GameScript.CurrentBoardUnitSelected].ZCase;
-		int charIndex2 = GameScript.BoardUnit[GameScript.CurrentBoardUnitSelected].GameCharacterInstanceIndex;
-		float gridYOffset = CharacterDataScript.GetGridMinimumY(GameScript.GameCharacters[charIndex2].ID);
-   	    
    
    		NeedRedrawGrid = false;
    		
@@ -140,10 +135,7 @@ using UnityEngine;
 				GridScript.ResetGrid(70);
    				GridScript.GetOccupiedGrid(200);
 
-   				int charAP = GameScript.GameCharacters[charIndex].AP;
    				int charHP = GameScript.GameCharacters[charIndex].HP;
-   				int charMoveCostAP = GameScript.GameCharacters[charIndex].MoveCostAP;
-   				int charOriente = GameScript.BoardUnit[FoundBoard].Orientation;
    				
 				// Attack range is drawn only for other units, and only for living ones.
 				if (FoundBoard!=GameScript.CurrentBoardUnitSelected)

@@ -76,7 +76,7 @@ public static class Text3DScript
 				// Letters are staggered by start value: letter 0 begins at 0.3, letter 1 at 0.2,
 				// letter 3 at 0.0, letter 5 at -0.2. At speed 0.8, letter 5 lands after
 				// (1-(-0.2))/0.8 = 1.5 s.
-				DestValue[i] = 0.3f - ((float)i * 0.1f);
+				DestValue[i] = 0.3f - i * 0.1f;
 				DestSpeed[i] = 0.8f;
 			}
 			break;

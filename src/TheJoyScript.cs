@@ -299,15 +299,13 @@ public static class TheJoyScript
 	{
 		if (CalibrationFrameCpt > 0)
 		{
-			Vector3 dir = new Vector3(0, 0, 0);
-			dir = InconsistentUnity * new Vector3(Input.acceleration.x, -Input.acceleration.y, Input.acceleration.z);
+			Vector3 dir = InconsistentUnity * new Vector3(Input.acceleration.x, -Input.acceleration.y, Input.acceleration.z);
 			// Normalize in order to only keep affine translation in the quaternion
 			dir.Normalize();
 			CalibrationVector += dir;
 			dir = CalibrationVector;
 			dir.Normalize();
-			Quaternion TempMatrix = Quaternion.FromToRotation(dir, new Vector3(-1, 0, 0));
-			CalibrationMatrix = TempMatrix;
+			CalibrationMatrix = Quaternion.FromToRotation(dir, new Vector3(-1, 0, 0));
 			
 			CalibrationFrameCpt--;
 		}
@@ -367,8 +365,8 @@ public static class TheJoyScript
 				// video screen position (1280 like toute puissance)
 				rx *= 1280;
 				ry *= 720;
-				rx /= (float) ScreenX;
-				ry /= (float) ScreenY;
+				rx /= ScreenX;
+				ry /= ScreenY;
 				// on renverse y car le touch screen zero correspond au haut de l'ecran et non au bas...
 				ry = 720 - ry;
 				

@@ -138,8 +138,8 @@ public static class TutorialScript {
 	// The loop also stops once Etat leaves 0, so rows after a launched entry are not drawn or
 	// tested for clicks on the frame the lesson starts.
 	for(int i=0;i<6 && Etat==0 ; i++) {
-		UnityEngine.Color32 mycol=new Color32((byte)160,(byte)160,(byte)160,255);
-		if (i==choice) {mycol=new Color32((byte)255,(byte)255,(byte)0,255); 
+		UnityEngine.Color32 mycol=new Color32(160,160,160,255);
+		if (i==choice) {mycol=new Color32(255,255,0,255); 
 			Color32[] Color4BoxInfo = new Color32[4] ;
 			Color4BoxInfo[0]=new Color32(255,0,0,0);
 			Color4BoxInfo[1]=new Color32(255,0,0,200);
@@ -345,10 +345,6 @@ public static class TutorialScript {
 
         if (Etat==2) {
 	CurrentTime+=dt;
-	// CurrentTime is truncated to tenths, e.g. 3.47 s gives Present=34 and Present_f=3.4. Neither
-	// value is read further on.
-	int Present=(int)(CurrentTime*10.0f);
-	float Present_f=(float)Present/10.0f;
 
 	// Update HELP System with sprite command
 	HelpBarScript.Draw(TheSpriteOverlay,dt);
