@@ -26,13 +26,13 @@ public class InfoItemWindowScript
 	{
 		string S = string.Empty;
 		int len = str.Length;
-		bool c1 = true;
+		bool reading = true;
 
-		while (start < len && c1)
+		while (start < len && reading)
 		{
 			if (str[start] == '@')
 			{
-				c1 = false;
+				reading = false;
 				start++;
 			}
 			else
@@ -53,21 +53,21 @@ public class InfoItemWindowScript
 	/// </summary>
 	void PrepareProfile(string msg)
 	{
-		int c1f = 1;
+		int lineCount = 1;
 
 		Sprofile[0] = null;
 		Sprofile[1] = null;
 
 		for (int i=0;i<msg.Length;++i)
 		{
-			if (msg[i] == '@')		c1f++;
+			if (msg[i] == '@')		lineCount++;
 		}
 
-		int c1 = 0;
+		int pos = 0;
 
-		for (int i=0;i<c1f;++i)
+		for (int i=0;i<lineCount;++i)
 		{
-			c1 = getSTR(i,c1,msg);
+			pos = getSTR(i,pos,msg);
 		}
 	}
 

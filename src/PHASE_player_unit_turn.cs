@@ -97,13 +97,12 @@ using UnityEngine;
    			int charIndex = GameScript.BoardUnit[FoundBoard].GameCharacterInstanceIndex;
 			
 			int iw = 1;
-			bool IsFoe = false;
-			// IsFoe ends up true for friendly units, so friends get the blue tint and other sides
-			// the red one.
+			bool IsFriend = false;
+			// Friends get the blue tint and other sides the red one.
 			if (GameScript.GameCharacters[charIndex].SIDE == CharacterDataScript.Side.Friend)
 			{
 				iw = 0;
-				IsFoe = true;
+				IsFriend = true;
 			}
 			// Both sides always show in info window 0 because iw is forced back to 0 here, and
 			// window 1 is then cleared below.
@@ -113,7 +112,7 @@ using UnityEngine;
    			{
    				GameScript.InfoWindow[iw].SetActiveCharacterIndex(GameScript.BoardUnit[FoundBoard].GameCharacterInstanceIndex, iw);
    				NeedRedrawGrid=true;
-   				if (IsFoe)
+   				if (IsFriend)
    				{
    					GridScript.SetGridSelectColor(new Color32(  0,  0, 55,200 ),
 	   												new Color32(255,255,160,255 ),

@@ -14,7 +14,7 @@ public static class Text3DScript
 	static float[] DestValue = null;
 	static float[] DestSpeed = null;
 	static Vector3[] StartPosition = null;
-	static Vector3[] StartQuaternion = null;
+	static Vector3[] StartAngles = null;
 
 	static float delay = 0;
 	static float delay2 = 0;
@@ -69,8 +69,8 @@ public static class Text3DScript
 				DestPosition[i] = TheLetters[i].transform.position;
 				
 				TheLetters[i].transform.position += new Vector3(100, 100, -400);
-				StartQuaternion[i] = new Vector3(0 * i, 300 * i, 0 * i);
-				TheLetters[i].transform.rotation = Quaternion.Euler(StartQuaternion[i]);
+				StartAngles[i] = new Vector3(0 * i, 300 * i, 0 * i);
+				TheLetters[i].transform.rotation = Quaternion.Euler(StartAngles[i]);
 				StartPosition[i] = TheLetters[i].transform.position;
 				
 				// Letters are staggered by start value: letter 0 begins at 0.3, letter 1 at 0.2,
@@ -115,7 +115,7 @@ public static class Text3DScript
 		TheLetters = new GameObject[i];
 		DestPosition = new Vector3[i];
 		StartPosition = new Vector3[i];
-		StartQuaternion = new Vector3[i];
+		StartAngles = new Vector3[i];
 		DestValue = new float[i];
 		DestSpeed = new float[i];
 		for (i = 0; i < TheLetters.Length; i++)
@@ -217,9 +217,9 @@ public static class Text3DScript
 				// wobble out of step.
 				float totalmove = Mathf.Sin((delay + i) * 2);
 				TheLetters[i].transform.position = Vector3.Lerp(StartPosition[i], DestPosition[i], DestValue[i]) + new Vector3(0, 1, 0) * totalmove;
-				Vector3 QLerp = Vector3.Lerp(StartQuaternion[i], new Vector3(0, 180, 0), DestValue[i]) + new Vector3(0, 6, 2) * totalmove;
+				Vector3 Angles = Vector3.Lerp(StartAngles[i], new Vector3(0, 180, 0), DestValue[i]) + new Vector3(0, 6, 2) * totalmove;
 				
-				TheLetters[i].transform.rotation = Quaternion.Euler(QLerp);
+				TheLetters[i].transform.rotation = Quaternion.Euler(Angles);
 			}
 			GlowIntensity -= dt * 5;
 			if (GlowIntensity < 0)
@@ -270,9 +270,9 @@ public static class Text3DScript
 			{
 				float totalmove = Mathf.Sin((delay + i) * 2);
 				TheLetters[i].transform.position = DestPosition[i] + new Vector3(0, 1, 0) * totalmove;
-				Vector3 QLerp = new Vector3(0, 180, 0) + new Vector3(0, 6, 2) * totalmove;
+				Vector3 Angles = new Vector3(0, 180, 0) + new Vector3(0, 6, 2) * totalmove;
 
-				TheLetters[i].transform.rotation = Quaternion.Euler(QLerp);
+				TheLetters[i].transform.rotation = Quaternion.Euler(Angles);
 			}
 			GameController.SpriteOverlay.SetRenderingParametersIndex(3);
 			Color32[] cols2 = new Color32[4];
@@ -318,9 +318,9 @@ public static class Text3DScript
 			{
 				float totalmove = Mathf.Sin((delay + i) * 2);
 				TheLetters[i].transform.position = DestPosition[i] + new Vector3(0, 1, 0) * totalmove;
-				Vector3 QLerp = new Vector3(0, 180, 0) + new Vector3(0, 6, 2) * totalmove;
+				Vector3 Angles = new Vector3(0, 180, 0) + new Vector3(0, 6, 2) * totalmove;
 				
-				TheLetters[i].transform.rotation = Quaternion.Euler(QLerp);
+				TheLetters[i].transform.rotation = Quaternion.Euler(Angles);
 			}
 			GameController.SpriteOverlay.SetRenderingParametersIndex(3);
 			Color32[] cols3 = new Color32[4];
@@ -385,7 +385,7 @@ public static class Text3DScript
 		DestPosition = null;
 		DestValue = null;
 		StartPosition = null;
-		StartQuaternion = null;
+		StartAngles = null;
 		DestSpeed = null;
 	}
 

@@ -400,7 +400,7 @@ public static class TheJoyScript
 
 		// check if we are touching near the virtual pad
 
-		bool ListPadJoy = false;
+		bool HasPadJoy = false;
 		bool NotPad = false;
 
 		// The Max values start at 1290x730, so the pad box always stretches to at least the far
@@ -445,13 +445,13 @@ public static class TheJoyScript
 						MinPadY = minx2;
 					if (maxx2 > MaxPadY)
 						MaxPadY = maxx2;
-					ListPadJoy = true;
+					HasPadJoy = true;
 				}
 			}
 		}
 		// Touching anywhere in the pad's bounding box, or on any non-A button, suppresses the
 		// generic tap A.
-		if (ListPadJoy)
+		if (HasPadJoy)
 		{
 			if (TouchZone2(MinPadX, MaxPadX, MinPadY, MaxPadY))
 				OtherDirection &= ~JOY_A;
