@@ -22,8 +22,8 @@ public static class PHASE_attack_window
         GameScript.AttackWindow.Init(190f, GameController.SpriteOverlay);
         GameScript.AttackWindow.SetDestX(60f);
 
-        // y = 1000 places the MP/AP display below the 720-pixel screen.
-        GameScript.MpApPos = new Vector3(96f, 1000f, 1f);
+        // HiddenPos places the MP/AP display below the 720-pixel screen.
+        GameScript.MpApPos = GameScript.HiddenPos;
 
         int indexcharacter = GameScript.BoardUnit[GameScript.CurrentBoardUnitSelected].GameCharacterInstanceIndex;
         // The AP is copied into WayPointLeftAP so the window can spend it; it is written back only
